@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="getCount.aspx.cs" Inherits="getCount" %>
