@@ -15,6 +15,7 @@ using Mono.Data.Sqlite;
 
 public class SqlServer
 {
+    const string Name = "SqlServer";
     static SqliteConnection db = new SqliteConnection("Data Source=:memory:");
 
     public static void Main(string[] args)
@@ -47,9 +48,9 @@ public class SqlServer
                     else if (type == 0x10) // LOGIN7: every login is accepted
                     {
                         reply.Write((byte)0xAD);
-                        reply.Write((short)(1 + 4 + 1 + 2 * "SqlServer".Length + 4));
+                        reply.Write((short)(1 + 4 + 1 + 2 * Name.Length + 4));
                         reply.Write(new byte[] { 1, 0x74, 0, 0, 4 });
-                        WriteName(reply, "SqlServer");
+                        WriteName(reply, Name);
                         reply.Write(new byte[] { 16, 0, 0, 0 });
                         WriteDone(reply, 0, 0, 0);
                     }
@@ -117,12 +118,12 @@ public class SqlServer
             {
                 string text = Regex.Replace(e.Message, @"\s+", " ");
                 reply.Write((byte)0xAA);
-                reply.Write((short)(4 + 1 + 1 + 2 + 2 * text.Length + 1 + 2 * "SqlServer".Length + 1 + 4));
+                reply.Write((short)(4 + 1 + 1 + 2 + 2 * text.Length + 1 + 2 * Name.Length + 1 + 4));
                 reply.Write(50000);
                 reply.Write(new byte[] { 1, 16 });
                 reply.Write((short)text.Length);
                 reply.Write(text.ToCharArray());
-                WriteName(reply, "SqlServer");
+                WriteName(reply, Name);
                 reply.Write((byte)0);
                 reply.Write(1);
                 WriteDone(reply, 0x02, 0xC1, 0);
