@@ -23,6 +23,7 @@ public partial class getCount : System.Web.UI.Page
             mysdr.Read();
 
             Response.Write(mysdr["mycount"].ToString());
+            mysdr.Close();
         }
     }
 }

@@ -26,6 +26,7 @@ public partial class pagecount : System.Web.UI.Page
             // will disagree.
             int user_page_count = 6;
             int count = Convert.ToInt32(mysdr["mycount"].ToString());
+            mysdr.Close();
             string PageCount = Math.Ceiling(Convert.ToDouble(count) / Convert.ToDouble(user_page_count)).ToString();
             Response.Write(PageCount);
         }

@@ -65,6 +65,7 @@ public partial class values : System.Web.UI.Page
                 str.Append("<div>添加时间：" + mysdr["AddTime"].ToString() + "</div>");
                 str.Append("</div>");
             }
+            mysdr.Close();
             Response.Write(str.ToString());
 
         }
@@ -89,6 +90,7 @@ public partial class values : System.Web.UI.Page
                 str.Append("<div>添加时间：" + mysdr["AddTime"].ToString() + "</div>");
                 str.Append("</div>");
             }
+            mysdr.Close();
             Response.Write(str.ToString());
         }
     }
