@@ -53,12 +53,12 @@ public partial class add : System.Web.UI.Page
     }
 
     /// <summary>
-    /// When the request carries a Via header, the first comma-separated entry of X-Forwarded-For is
-    /// used. Otherwise the connecting address is used.
+    /// When the request carries a Via header and X-Forwarded-For, the first comma-separated entry of
+    /// X-Forwarded-For is used. Otherwise the connecting address is used.
     /// </summary>
     private static string getIp()
     {
-        if (HttpContext.Current.Request.ServerVariables["HTTP_VIA"] != null)
+        if (HttpContext.Current.Request.ServerVariables["HTTP_VIA"] != null && HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"] != null)
         {
             return HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"].Split(',')[0];
         }
