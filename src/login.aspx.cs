@@ -6,7 +6,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
-public partial class ok : System.Web.UI.Page
+public partial class login : System.Web.UI.Page
 {
     /// <summary>
     /// Replies "ok" only when the username parameter is exactly "you", compared case-sensitively.
