@@ -21,7 +21,7 @@ public partial class values : System.Web.UI.Page
         {
             int pagenumber = 6;
             int mypage = Convert.ToInt32(Request["page"].ToString());           
-            PageConent(pagenumber,mypage);
+            PageContent(pagenumber,mypage);
 
         }
     }
@@ -29,7 +29,7 @@ public partial class values : System.Web.UI.Page
     /// <summary>
     /// Zero or negative page numbers are treated as page 1.
     /// </summary>
-    public void PageConent(int pagenumber,int mypage)
+    public void PageContent(int pagenumber,int mypage)
     {
         int page;
 
